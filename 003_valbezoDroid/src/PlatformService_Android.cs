@@ -42,6 +42,7 @@ namespace valbezo.Droid
 		{
 			try
 			{
+				filename = Path.Combine(Environment.GetFolderPath(System.Environment.SpecialFolder.Personal), filename);
 				if (File.Exists(filename))
 				{
 					File.Delete(filename);
