@@ -82,11 +82,11 @@ namespace Tests
         }
 
         /// <summary>
-        /// The cell the list shows for row.
+        /// The text cell the list shows for row; null for a cell of another kind.
         /// </summary>
         public static TextCell Cell(ListView list, object row)
         {
-            return (TextCell)((DataTemplateSelector)list.ItemTemplate).SelectTemplate(row, list).CreateContent();
+            return ((DataTemplateSelector)list.ItemTemplate).SelectTemplate(row, list).CreateContent() as TextCell;
         }
 
         /// <summary>
@@ -94,7 +94,7 @@ namespace Tests
         /// </summary>
         public static Page Tap(zenrorel.App app, ListView list, string text)
         {
-            list.SelectedItem = Rows(list).First(o => Cell(list, o) is TextCell cell && cell.Text == text);
+            list.SelectedItem = Rows(list).First(o => Cell(list, o)?.Text == text);
             return Top(app);
         }
 
