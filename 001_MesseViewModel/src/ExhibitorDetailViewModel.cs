@@ -153,6 +153,9 @@ namespace Messe.ViewModel
       PhoneIcon = Device.OnPlatform (iOS:"PhoneIcon.png", Android:"phone.png", WinPhone:"Assets/PhoneIcon.png");
       EmailIcon = Device.OnPlatform (iOS:"730-envelope.png", Android:"email.png", WinPhone:"Assets/730-envelope.png");
       WebIcon = Device.OnPlatform (iOS:"715-globe.png", Android:"web.png", WinPhone:"Assets/715-globe.png");
+      var platformService = DependencyService.Get<IPlatformService>();
+      CanDial = platformService.IsTelephonyAvailable();
+      CanSendMail = platformService.IsMailAvailable();
     }
 
     void SetListViewItems()
@@ -287,6 +290,8 @@ namespace Messe.ViewModel
 
     void ExecutePhoneCallCommand(object parameter)
     {
+      // The row's number: the phone row hands Fon, the mobile row Mobile.
+      var number = parameter as string ?? SelectedExhibitor.Fon;
       // On iOS the call is confirmed in a dialog first and only when CanDial is true; other
       // platforms dial straight away.
       if (Device.OS == TargetPlatform.iOS) {       
@@ -294,7 +299,7 @@ namespace Messe.ViewModel
         {
           var message = new DisplayAlertMessage {
             Title = SelectedExhibitor.Name,
-            Message = string.Format("{0} jetzt anrufen?", SelectedExhibitor.Fon),
+            Message = string.Format("{0} jetzt anrufen?", number),
             Accept = "Ja",
             Cancel = "Nein"
           };
@@ -303,7 +308,7 @@ namespace Messe.ViewModel
           message.OnCompleted += (bool accept) => {
             if (accept) {                
               Device.BeginInvokeOnMainThread (() => {
-                Device.OpenUri (new System.Uri ("tel:" + SelectedExhibitor.Fon));
+                Device.OpenUri (new System.Uri ("tel:" + number));
               });
             }
           };
@@ -311,7 +316,7 @@ namespace Messe.ViewModel
           MessagingCenter.Send<Application, DisplayAlertMessage>(Application.Current, "ShowAlert", message);
         }         
       } else {        
-        Device.OpenUri (new System.Uri("tel:" + SelectedExhibitor.Fon));
+        Device.OpenUri (new System.Uri("tel:" + number));
       }
     }
 
