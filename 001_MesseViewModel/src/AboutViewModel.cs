@@ -128,8 +128,6 @@ namespace Messe.ViewModel
             // Url
             if (!string.IsNullOrEmpty(App.Item.Url))
             {
-                // Unlike the earlier sections, this one is not added here: the imprint, design and
-                // technical entries below are appended to it and it is added once at the end.
                 collection = new ListItemCollection(Translate("URL"));
                 collection.Add(new ItemHyper()
                 {
@@ -142,9 +140,12 @@ namespace Messe.ViewModel
                     CanExecute = true
                 });
                 collection.Add(new ListItemGroupDivider());
+
+                items.Add(collection);
             }
 
-            // Imprint
+            // Imprint, design and technical info stand in a section of their own.
+            collection = new ListItemCollection(Translate("INFO"));
             collection.Add(new ListItemHyperMenu("Imprint / AGB") { ViewModel = new ImprintViewModel() { Title = "Imprint / AGB"} });
             collection.Add(new ListItemGroupDivider());
             
