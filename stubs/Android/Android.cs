@@ -109,9 +109,9 @@ namespace Android.Content.PM
         /// </summary>
         public static List<FeatureInfo> SystemAvailableFeatures = new List<FeatureInfo>
         {
+            new FeatureInfo { Name = null },
             new FeatureInfo { Name = FeatureTelephony },
-            new FeatureInfo { Name = "android.hardware.wifi" },
-            new FeatureInfo { Name = null }
+            new FeatureInfo { Name = "android.hardware.wifi" }
         };
 
         /// <summary>
