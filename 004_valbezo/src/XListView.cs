@@ -15,7 +15,7 @@ namespace valbezo.View
         public XListView(PageViewModel viewModel, Func<object, Cell> createCell = null, string groupTitle = null)
         {
             var theme = viewModel.App.Theme;
-            BackgroundColor = theme.PageBackgroundColor;
+            BackgroundColor = theme.ListCell1BackgroundColor;
             SeparatorColor = theme.ListSeparatorColor;
             HasUnevenRows = true;
             ItemTemplate = new RowTemplateSelector(item =>
