@@ -4,6 +4,7 @@ using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 using Xunit;
 using valbezo.Model;
+using valbezo.ViewModel;
 using Messe.View;
 using Messe.ViewModel;
 using static Tests.Phone;
@@ -96,6 +97,7 @@ namespace Tests
             detail.ToolbarItems.Single().Command.Execute(null);
 
             Assert.Equal("star_minus.png", ViewModel<ExhibitorDetailViewModel>(detail).BookmarkIcon);
+            MessagingCenter.Send(new Notification { Parameter = ViewModel<ExhibitorDetailViewModel>(detail).SelectedExhibitor }, "BookmarkChanged");
             Assert.Equal(new[] { "Anker Bau AG" }, Texts(List(Tap(app, menu, "Merkliste"))));
 
             app = Start(keepFiles: true);

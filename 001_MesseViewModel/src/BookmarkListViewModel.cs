@@ -35,9 +35,9 @@ namespace Messe.ViewModel
             if(Bookmarks == null)
               Bookmarks = new ObservableCollection<Exhibitor>();
 
-            // No duplicate check is made, so sending the same bookmarked exhibitor twice adds it
-            // twice.
-            Bookmarks.Add(exhibitor);
+            // An exhibitor already in the list is not added again.
+            if(!Bookmarks.Contains(exhibitor))
+              Bookmarks.Add(exhibitor);
           }
           else if(Bookmarks != null)
           {

@@ -99,8 +99,7 @@ namespace Messe.ViewModel
             {
                 ExhibitorSearchGroup group = new ExhibitorSearchGroup(groupedExhibitor.FirstInitial);
 
-                // Items inside a group keep the order of the input list, not the sorted order.
-                foreach (var item in exhibitors.Where(o => o.FirstInitial.Equals(groupedExhibitor.FirstInitial)))
+                foreach (var item in exhibitors.OrderBy(o => o.Name).Where(o => o.FirstInitial.Equals(groupedExhibitor.FirstInitial)))
                 {
                     group.Add(new ExhibitorSearchItem(item));
                 }

@@ -334,6 +334,12 @@ namespace Messe.ViewModel
 
     void ExecuteOpenUrlCommand(string url)
     {
+      // A web address without a scheme is opened as http.
+      if (!url.ToLower().Contains("http"))
+      {
+        url = string.Format("http://{0}", url);
+      }
+
       Device.OpenUri(new System.Uri(url));
     }
 

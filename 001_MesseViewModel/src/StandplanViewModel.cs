@@ -54,6 +54,10 @@ namespace Messe.ViewModel
       {
         DownloadHelper.DownloadAsync (Document, Callback).DoNotAwait();
       }
+      else
+      {
+        IsLoading = false;
+      }
 
       return true;
     }
