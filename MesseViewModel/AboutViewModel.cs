@@ -52,9 +52,9 @@ namespace Messe.ViewModel
         {
             // Both capability flags are read once at construction; the phone item below copies
             // CanDial into its CanExecute, so a later change to CanDial does not reach that item.
-            IPlatformService PlatformService = DependencyService.Get<IPlatformService>();
-            this.CanDial = PlatformService.IsTelephonyAvailable();
-            this.CanSendMail = PlatformService.IsMailAvailable();
+            IPlatformService platformService = DependencyService.Get<IPlatformService>();
+            this.CanDial = platformService.IsTelephonyAvailable();
+            this.CanSendMail = platformService.IsMailAvailable();
 
             ObservableCollection<valbezo.ViewModel.ListItemCollection> items = new ObservableCollection<ListItemCollection>();
 

@@ -63,13 +63,13 @@ namespace Messe.ViewModel
             // The video section appears only when a video URL is configured.
             if (!string.IsNullOrEmpty(App.Item.VideoUrl))
             {
-                var aboutSection = new ListItemCollection(Translate("VIDEO"));
-                aboutSection.Add(new ListItemMenu(App.Item.VideoTitle)
+                var videoSection = new ListItemCollection(Translate("VIDEO"));
+                videoSection.Add(new ListItemMenu(App.Item.VideoTitle)
                 {
                     ViewModel = new VideoViewModel() { Uri = App.Item.VideoUrl, Title= App.Item.VideoTitle }
                 });
-                aboutSection.Add(new ListItemGroupDivider());
-                collection.Add(aboutSection);
+                videoSection.Add(new ListItemGroupDivider());
+                collection.Add(videoSection);
             }
 
             var nextFairsSection = new ListItemCollection(Translate("OUR_NEXT_FAIRS"));

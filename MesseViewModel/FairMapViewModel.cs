@@ -11,7 +11,7 @@ namespace Messe.ViewModel
     /// </summary>
     public class FairMapViewModel : PageViewModel, IViewModel
     {
-        FairViewModel _fairViewModel { get; set; }
+        private FairViewModel _fairViewModel;
         public FairMapViewModel(FairViewModel fairViewModel)
         {
             _fairViewModel = fairViewModel;

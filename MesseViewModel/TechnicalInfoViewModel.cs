@@ -14,9 +14,9 @@ namespace Messe.ViewModel
         /// </summary>
         public TechnicalInfoViewModel()
         {
-            var PlatformService = DependencyService.Get<IPlatformService>();
+            var platformService = DependencyService.Get<IPlatformService>();
             this.DeviceId = App.DeviceId;
-            this.AppVersion = PlatformService.AppVersion;
+            this.AppVersion = platformService.AppVersion;
         }
         /// <summary>
         /// Gets or sets the device identifier.

@@ -156,14 +156,14 @@ namespace valbezo.Droid
 
 		public string GetFullFileName(string filename)
 		{
-			var uPath = Path.Combine(Environment.GetFolderPath(System.Environment.SpecialFolder.Personal), filename);
+			var path = Path.Combine(Environment.GetFolderPath(System.Environment.SpecialFolder.Personal), filename);
 			// Returns an empty string rather than a path when the file is absent, so callers test
 			// for empty instead of null.
-			if (!File.Exists(uPath))
+			if (!File.Exists(path))
 			{
 				return String.Empty;
 			}
-			return uPath;
+			return path;
 		}
 
 		public bool FileExists(string filename)
