@@ -43,8 +43,7 @@ namespace zenrorel {
 
 			// RootViewModel must be assigned before the frame is built, since the frame takes it
 			// as its first page; MainPage is only set from the frame's root.
-			var f = new NavigationFrame(RootViewModel);
-			MainPage = f.Root;
+			MainPage = new NavigationFrame(RootViewModel).Root;
 		}
 
 		protected override void OnStart () {
