@@ -4,10 +4,8 @@ using System.IO;
 using Android.App;
 using Android.Content;
 using Android.Content.PM;
-using Android.Media;
 using Android.OS;
 using Android.Preferences;
-using Android.Telephony;
 using Android.Accounts;
 
 using Console = System.Console;
@@ -18,7 +16,6 @@ using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 using Android.Net;
 using Android;
-using Android.Renderscripts; 
 
 namespace valbezo.Droid
 {

@@ -262,25 +262,3 @@ namespace Android.Net
         public bool IsConnected { get; set; }
     }
 }
-
-// Namespaces the app imports without using a member of them.
-namespace Android.Media
-{
-    public class AudioManager
-    {
-    }
-}
-
-namespace Android.Telephony
-{
-    public class TelephonyManager
-    {
-    }
-}
-
-namespace Android.Renderscripts
-{
-    public class RenderScript
-    {
-    }
-}
